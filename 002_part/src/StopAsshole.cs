@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class StopAsshole : MonoBehaviour {
+	
+	public void OnLevelWasLoaded (int level){ 
+	
+	}
+	
+}
