@@ -68,6 +68,16 @@ public class GlobalData : MonoBehaviour {
 	}
 	
 	
+	public static void SubmitHiScore(int score)
+	{
+		Social.ReportScore(score, "hiscore", success => {});
+	}
+	
+	public static void TrackPlayOver(int score, int stars, int kinds)
+	{
+		playCount++;
+	}
+	
 	public static void PostOnFacebook(string text)
 	{
 	}

@@ -1,0 +1,5 @@
+public enum EShopReturnType
+{
+	ESRT_MainMenu,
+	ESRT_Game
+}

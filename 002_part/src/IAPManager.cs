@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class IAPManager : MonoBehaviour
+{
+	public static IAPManager mInstance;
+
+	private bool mProcessing;
+
+	public void Start()
+	{
+		mInstance = this;
+	}
+
+	public bool IsProcessing()
+	{
+		return mProcessing;
+	}
+
+	public void SetProcessing(bool processing)
+	{
+		mProcessing = processing;
+	}
+}
