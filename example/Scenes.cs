@@ -89,7 +89,8 @@ public static class Scenes
 		sign.myTexture = Pics("sign", 2);
 		Add<QuitMgr>("QuitMgr");
 		Add<DestroyIfNotReviewed>("rateButton");
-		var counter = Text("timeCounter");
+		var counter = Add<TimeCounter>("timeCounter");
+		counter.timeText = counter.gameObject.AddComponent<GUIText>();
 		Add<Meow>("Meow").timeCounter = counter.gameObject;
 		Add<CSharpFuckFuckFuck>("bridge").gameManager = gm.gameObject;
 	}

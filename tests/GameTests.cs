@@ -389,4 +389,41 @@ public class GameTests
 		Assert.Single(AndroidJavaClass.calls, "com.tencent.webnet.TencentTest.Create");
 		Assert.Equal(new[] { "BuyFullGame", "BuyRelife", "OnResume", "CheckSIMOperator" }.Select(m => "com.tencent.webnet.TencentTest." + m), AndroidJavaClass.calls.TakeLast(4));
 	}
+
+	[Fact]
+	public void SharingOpensTheNetworksPageWithTheScore()
+	{
+		var gm = Round();
+		gm.cameraTF.position = new Vector3(0, 4.5f, 0);
+		Engine.Frame();
+		CSharpFuckFuckFuck.fuckMe.playerShareOnTwitter();
+		Engine.Frame();
+		Assert.Null(Application.openedURL);
+		Engine.Frame();
+		Assert.StartsWith("https://twitter.com/intent/tweet?text=" + Uri.EscapeDataString("I jumped 45 feet"), Application.openedURL);
+		CSharpFuckFuckFuck.fuckMe.playerShareOnFB();
+		Assert.Equal("https://www.facebook.com/sharer/sharer.php?quote=" + Uri.EscapeDataString("I jumped 45 feet!"), Application.openedURL);
+	}
+
+	[Fact]
+	public void EscapeQuitsOnAndroidOnly()
+	{
+		foreach (var platform in new[] { RuntimePlatform.Android, RuntimePlatform.IPhonePlayer })
+		{
+			Scenes.Open("maingame");
+			Application.platform = platform;
+			Input.keys.Add(KeyCode.Escape);
+			Engine.Frame();
+			Input.keys.Clear();
+			Engine.Frame();
+			Assert.Equal(platform == RuntimePlatform.Android, Application.quit);
+		}
+	}
+
+	[Fact]
+	public void TheCounterShowsTheStartTime()
+	{
+		Round();
+		Assert.Matches(@"^\d\d-\d\d-\d\d \d\d:\d\d:\d\d$", Find<TimeCounter>("timeCounter").timeText.text);
+	}
 }

@@ -300,10 +300,12 @@ public class GameManager : MonoBehaviour
   	}
   	public void ShareOnFB()
   	{
+  		GlobalData.PostOnFacebook("I jumped "+score+" feet!");
   	}
   	
   	public void ShareOnTwitter()
   	{
+  		twitterCountDown = 2;
   	}
   	
   	public void EatStar()

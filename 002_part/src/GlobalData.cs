@@ -80,11 +80,12 @@ public class GlobalData : MonoBehaviour {
 	
 	public static void PostOnFacebook(string text)
 	{
+		Application.OpenURL("https://www.facebook.com/sharer/sharer.php?quote=" + System.Uri.EscapeDataString(text));
 	}
 
 	public static void PostOnTwitter(string text)
 	{
-		
+		Application.OpenURL("https://twitter.com/intent/tweet?text=" + System.Uri.EscapeDataString(text));
 	}
 
 }

@@ -30,5 +30,6 @@ public class QuitMgr : MonoBehaviour
 	 */
 	public void OnQuit()
 	{
+		Application.Quit();
 	}
 }

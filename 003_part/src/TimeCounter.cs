@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TimeCounter : MonoBehaviour
+{
+	public GUIText timeText;
+
+	public void CountTime(string time)
+	{
+		timeText.text = time;
+	}
+}
