@@ -40,17 +40,22 @@ namespace UnityEngine
 		public static void Load(string name)
 		{
 			pendingLevel = null;
-			foreach (var g in scene.Where(g => g.transform.parent == null && !kept.Contains(g)).ToList()) Object.Destroy(g);
+			Unload();
 			Application.loadedLevelName = name;
 			if (levels.TryGetValue(name, out var build)) build();
 			else Debug.Log("level \"" + name + "\" is not in this code");
+		}
+
+		static void Unload()
+		{
+			foreach (var g in scene.Where(g => g.transform.parent == null && !kept.Contains(g)).ToList()) Object.Destroy(g);
 		}
 
 		// For tests: an empty scene, nothing saved, the clock and input at rest.
 		public static void Reset()
 		{
 			kept.Clear();
-			foreach (var g in scene.Where(g => g.transform.parent == null).ToList()) Object.Destroy(g);
+			Unload();
 			fresh.Clear();
 			invokes.Clear();
 			PlayerPrefs.DeleteAll();
