@@ -1,9 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.Internal;
-using System;
-using System.Runtime;
-using System.Timers;
 
 public class Meow : MonoBehaviour
 {
@@ -16,10 +12,9 @@ public class Meow : MonoBehaviour
     void Start()
     {
         string formattedTime;
-        var stringTime = DateTime.Now;
         // Two-digit year, then 24-hour clock: 5 March 2024 at 14:07:09 becomes "24-03-05
         // 14:07:09". DateTime.Now is local machine time.
-        formattedTime = string.Format("{0:yy-MM-dd HH:mm:ss}", stringTime);
+        formattedTime = string.Format("{0:yy-MM-dd HH:mm:ss}", DateTime.Now);
         // SendMessage reaches every CountTime method on timeCounter's components, once, at
         // startup.
         timeCounter.SendMessage("CountTime", formattedTime);

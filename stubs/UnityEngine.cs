@@ -483,8 +483,3 @@ namespace UnityEngine
 		}
 	}
 }
-
-namespace UnityEngine.Internal
-{
-	public class ExcludeFromDocsAttribute : System.Attribute { }
-}
