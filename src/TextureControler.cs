@@ -30,7 +30,7 @@ public class TextureControler : MonoBehaviour {
 				unPushedTexture = new Texture[langIndex + 1];
 				pushedTexture = new Texture[langIndex + 1];
 				unPushedTexture[langIndex] = myTexture.texture;
-				pushedTexture[0] = myTexture.texture;
+				pushedTexture[langIndex] = myTexture.texture;
 			}
 		}
 			myTexture.texture = unPushedTexture[langIndex];
